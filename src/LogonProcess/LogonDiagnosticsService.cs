@@ -19,7 +19,6 @@ using L2.Business.Rest.Utils;
 using L2.GeneralFunctionLibrary;
 using L2.GeneralFunctionLibrary.Fix;
 using L2.Messaging;
-using L2.Messaging.Logging;
 using Microsoft.Win32;
 using Troubleshooter.BelbeNor;
 using Troubleshooter.LogonProcess.Events;

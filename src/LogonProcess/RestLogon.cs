@@ -316,8 +316,8 @@ namespace Troubleshooter.LogonProcess
 		{
 			restLogonControl1.SetControlStatus(label, e.Value.Status);
 			statusCtrl.SetStatus((e.Value.Status) ? 
-				LogonUpdateStatus.UpdateStatus.EStatusSuccess : 
-				LogonUpdateStatus.UpdateStatus.EStatusfail, 
+				LogonUpdateStatus.UpdateStatus.EStatusAccepted : 
+				LogonUpdateStatus.UpdateStatus.EStatusRejected, 
 				e.Value.Message);
 		}
 

@@ -24,8 +24,8 @@ namespace Troubleshooter.LogonProcess
     /// </summary>
     public class RestLogonControl : Section
     {
-        private const string ERROR_MESSAGE = "Please enter a Username and Password";
-        private const string ERROR_CAPTION = "Logon details missing";
+        internal const string ERROR_MESSAGE = "Please enter a Username and Password";
+        internal const string ERROR_CAPTION = "Logon details missing";
         private const string TEXT_INPROGRESS = "In Progress";
 
         public event RestLogonCancelDlg Cancel;

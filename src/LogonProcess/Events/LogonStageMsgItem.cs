@@ -9,7 +9,7 @@ namespace Troubleshooter.LogonProcess.Events
         private readonly bool _status;
         private readonly string _message;
         
-        internal LogonStageMsgItem( bool status, string message)
+        internal LogonStageMsgItem( bool status, string message = null)
         {
             _status = status;
             _message = message;
