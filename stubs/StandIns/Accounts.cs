@@ -1,4 +1,4 @@
-// Part of the sign-in stand-ins: reads stubs/accounts.txt, copied beside this assembly.
+// Part of the sign-in stand-ins: reads stubs/accounts.txt, copied beside the program.
 using System;
 using System.IO;
 using System.Linq;
@@ -16,7 +16,7 @@ namespace L2.Business.Rest.Utils
         /// </summary>
         public static Account Find(string service, string userName)
         {
-            string file = Path.Combine(Path.GetDirectoryName(typeof(Account).Assembly.Location), "accounts.txt");
+            string file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "accounts.txt");
             foreach (string line in File.ReadAllLines(file))
             {
                 string[] fields = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
