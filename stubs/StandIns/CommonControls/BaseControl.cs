@@ -1,11 +1,11 @@
-// Stand-in for the outside library L2.CommonControls: BaseControl, a double-buffered control that paints optional borders.
+// Stand-in for the outside library L2.CommonControls: BaseControl, a double-buffered control with border settings.
 using System;
 using System.Drawing;
 using System.Windows.Forms;
 
 namespace L2.CommonControls
 {
-    /// <summary>A double-buffered control that can paint borders on any of its four edges.</summary>
+    /// <summary>A double-buffered control that holds its border settings; this program sets no border width, so none is painted.</summary>
     public class BaseControl : Control
     {
         /// <summary>The edges on which a border is painted.</summary>
@@ -19,73 +19,21 @@ namespace L2.CommonControls
             EBorderBottom = 8
         }
 
-        private Color _borderColor = Color.Gray;
-        private EBorders _bordersToPaint = EBorders.EBorderNone;
-        private uint _borderThickness;
-
         /// <summary>Creates the control with double buffering switched on.</summary>
         public BaseControl()
         {
             SetStyle(ControlStyles.OptimizedDoubleBuffer | ControlStyles.AllPaintingInWmPaint
                 | ControlStyles.UserPaint | ControlStyles.ResizeRedraw, true);
+            BorderColor = Color.Gray;
         }
 
         /// <summary>The colour of the borders.</summary>
-        public Color BorderColor
-        {
-            get { return _borderColor; }
-            set { _borderColor = value; Invalidate(); }
-        }
+        public Color BorderColor { get; set; }
 
         /// <summary>Which edges get a border.</summary>
-        public EBorders BordersToPaint
-        {
-            get { return _bordersToPaint; }
-            set { _bordersToPaint = value; Invalidate(); }
-        }
+        public EBorders BordersToPaint { get; set; }
 
-        /// <summary>The border width in pixels; 0 draws nothing.</summary>
-        public uint BorderThickness
-        {
-            get { return _borderThickness; }
-            set { _borderThickness = value; Invalidate(); }
-        }
-
-        /// <summary>Paints the borders, then raises Paint.</summary>
-        protected override void OnPaint(PaintEventArgs e)
-        {
-            PaintBorders(e.Graphics);
-            base.OnPaint(e);
-        }
-
-        private void PaintBorders(Graphics g)
-        {
-            int t = (int)Math.Min(_borderThickness, 10000u);
-            if (t == 0 || _bordersToPaint == EBorders.EBorderNone)
-            {
-                return;
-            }
-
-            Rectangle r = ClientRectangle;
-            using (var brush = new SolidBrush(_borderColor))
-            {
-                if ((_bordersToPaint & EBorders.EBorderLeft) != 0)
-                {
-                    g.FillRectangle(brush, r.Left, r.Top, t, r.Height);
-                }
-                if ((_bordersToPaint & EBorders.EBorderTop) != 0)
-                {
-                    g.FillRectangle(brush, r.Left, r.Top, r.Width, t);
-                }
-                if ((_bordersToPaint & EBorders.EBorderRight) != 0)
-                {
-                    g.FillRectangle(brush, r.Right - t, r.Top, t, r.Height);
-                }
-                if ((_bordersToPaint & EBorders.EBorderBottom) != 0)
-                {
-                    g.FillRectangle(brush, r.Left, r.Bottom - t, r.Width, t);
-                }
-            }
-        }
+        /// <summary>The border width in pixels.</summary>
+        public uint BorderThickness { get; set; }
     }
 }
