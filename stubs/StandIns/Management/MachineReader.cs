@@ -1,6 +1,8 @@
 // Stand-in for System.Management (WMI), which Mono lacks: reads the values that WMI would
-// report from this machine (/proc/meminfo, /proc/cpuinfo, /etc/os-release, DriveInfo).
+// report from this machine (/proc/meminfo, /proc/cpuinfo, the CPU topology in /sys, lscpu,
+// /etc/os-release, DriveInfo).
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 
@@ -24,7 +26,7 @@ namespace System.Management
             return new List<Dictionary<string, object>> { row };
         }
 
-        /// <summary>One Win32_Processor row per physical package ("physical id") in /proc/cpuinfo.</summary>
+        /// <summary>One Win32_Processor row per physical package of the logical processors in /proc/cpuinfo.</summary>
         public static List<Dictionary<string, object>> ReadProcessors()
         {
             // Each "processor" line starts the block of one logical processor.
@@ -35,7 +37,7 @@ namespace System.Management
                 string key = colon < 0 ? null : line.Substring(0, colon).Trim();
                 if (key == "processor")
                 {
-                    cpus.Add(new Dictionary<string, string>());
+                    cpus.Add(ReadTopology(line.Substring(colon + 1).Trim()));
                 }
                 if (key != null && cpus.Count > 0 && !cpus[cpus.Count - 1].ContainsKey(key))
                 {
@@ -49,7 +51,8 @@ namespace System.Management
                 int coreIds = package.Select(cpu => Get(cpu, "core id")).Where(id => id != null).Distinct().Count();
                 uint cores;
                 var row = new Dictionary<string, object>();
-                row["Name"] = package.Select(cpu => Get(cpu, "model name")).FirstOrDefault(name => name != null);
+                row["Name"] = package.Select(cpu => Get(cpu, "model name")).FirstOrDefault(name => name != null)
+                    ?? ReadLscpuModelName();
                 row["NumberOfLogicalProcessors"] = (uint)package.Count();
                 if (coreIds > 0)
                 {
@@ -68,6 +71,44 @@ namespace System.Management
                 rows.Add(row);
             }
             return rows;
+        }
+
+        /// <summary>The "core id" and "physical id" of one logical processor from /sys, which x86 and Arm both have.</summary>
+        private static Dictionary<string, string> ReadTopology(string processor)
+        {
+            string topology = "/sys/devices/system/cpu/cpu" + processor + "/topology/";
+            var cpu = new Dictionary<string, string>();
+            foreach (KeyValuePair<string, string> id in new Dictionary<string, string> { { "core id", "core_id" }, { "physical id", "physical_package_id" } })
+            {
+                string value = ReadLines(topology + id.Value).FirstOrDefault();
+                if (value != null)
+                {
+                    cpu[id.Key] = value.Trim();
+                }
+            }
+            return cpu;
+        }
+
+        /// <summary>The "Model name" line of lscpu, for processors whose /proc/cpuinfo has no model name (Arm), or null.</summary>
+        private static string ReadLscpuModelName()
+        {
+            try
+            {
+                var start = new ProcessStartInfo("lscpu") { UseShellExecute = false, RedirectStandardOutput = true };
+                start.EnvironmentVariables["LC_ALL"] = "C";
+                using (Process lscpu = Process.Start(start))
+                {
+                    string[] lines = lscpu.StandardOutput.ReadToEnd().Split('\n');
+                    lscpu.WaitForExit();
+                    return lines.Where(line => line.StartsWith("Model name:", StringComparison.Ordinal))
+                        .Select(line => line.Substring("Model name:".Length).Trim())
+                        .FirstOrDefault();
+                }
+            }
+            catch (Exception)
+            {
+                return null;
+            }
         }
 
         /// <summary>One Win32_LogicalDisk row per ready drive with a size; sizes in bytes as UInt64.</summary>
