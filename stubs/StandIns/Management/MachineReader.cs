@@ -15,10 +15,7 @@ namespace System.Management
         public static List<Dictionary<string, object>> ReadOperatingSystem()
         {
             string[] memInfo = ReadLines("/proc/meminfo");
-            string caption = ReadLines("/etc/os-release")
-                .Where(line => line.StartsWith("PRETTY_NAME=", StringComparison.Ordinal))
-                .Select(line => line.Substring("PRETTY_NAME=".Length).Trim('"'))
-                .FirstOrDefault();
+            string caption = ValueAfter(ReadLines("/etc/os-release"), "PRETTY_NAME=");
             var row = new Dictionary<string, object>();
             row["Caption"] = caption ?? Environment.OSVersion.VersionString;
             row["TotalVisibleMemorySize"] = ReadKilobytes(memInfo, "MemTotal");
@@ -100,9 +97,7 @@ namespace System.Management
                 {
                     string[] lines = lscpu.StandardOutput.ReadToEnd().Split('\n');
                     lscpu.WaitForExit();
-                    return lines.Where(line => line.StartsWith("Model name:", StringComparison.Ordinal))
-                        .Select(line => line.Substring("Model name:".Length).Trim())
-                        .FirstOrDefault();
+                    return ValueAfter(lines, "Model name:");
                 }
             }
             catch (Exception)
@@ -152,6 +147,14 @@ namespace System.Management
                 }
             }
             return null;
+        }
+
+        /// <summary>The rest of the first line that starts with prefix, trimmed of spaces and quotes, or null.</summary>
+        private static string ValueAfter(IEnumerable<string> lines, string prefix)
+        {
+            return lines.Where(line => line.StartsWith(prefix, StringComparison.Ordinal))
+                .Select(line => line.Substring(prefix.Length).Trim().Trim('"'))
+                .FirstOrDefault();
         }
 
         private static string Get(Dictionary<string, string> cpu, string key)
