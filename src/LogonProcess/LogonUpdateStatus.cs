@@ -37,6 +37,7 @@ namespace Troubleshooter.LogonProcess
         public LogonUpdateStatus()
         {
             InitializeComponent();
+            _timerDisplayPeriod.Interval = _timeoutPeriod;
             // Resets the label from its designer placeholder text to hidden and empty.
             ClearStatus();
         }
@@ -83,7 +84,9 @@ namespace Troubleshooter.LogonProcess
                 // TimeoutPeriod milliseconds.
                 _toolTipMessage.Show(_message, _lblTradeState, _timeoutPeriod);
             }
-            // Only final outcomes clear themselves; Processing stays until replaced or cleared.
+            // Only final outcomes clear themselves, each after a full period; Processing stays until
+            // replaced or cleared.
+            _timerDisplayPeriod.Stop();
             if (_timerEnabled && (_currentStatus == UpdateStatus.EStatusAccepted || 
                                 _currentStatus == UpdateStatus.EStatusRejected))
             {

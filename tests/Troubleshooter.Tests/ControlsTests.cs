@@ -32,6 +32,33 @@ namespace Troubleshooter.Tests
         }
 
         [Fact]
+        public void AutoClearWaitsAFullPeriodFromTheLatestStatus()
+        {
+            using (var form = new Form())
+            {
+                var control = new LogonUpdateStatus { TimerEnabled = true };
+                form.Controls.Add(control);
+                form.Show();
+                Label label = control.Controls.OfType<Label>().Single();
+                var clock = System.Diagnostics.Stopwatch.StartNew();
+                control.SetStatus(LogonUpdateStatus.UpdateStatus.EStatusAccepted, "message");
+                Helpers.PumpUntil(() => clock.ElapsedMilliseconds > 1000);
+                Assert.Equal("Success", label.Text);
+
+                control.TimeoutPeriod = 1500;
+                control.SetStatus(LogonUpdateStatus.UpdateStatus.EStatusAccepted, "message");
+                clock.Restart();
+                Helpers.PumpUntil(() => clock.ElapsedMilliseconds > 1000);
+                control.SetStatus(LogonUpdateStatus.UpdateStatus.EStatusProcessing, "message");
+                Helpers.PumpUntil(() => clock.ElapsedMilliseconds > 2000);
+                Assert.Equal("Processing", label.Text);
+
+                control.SetStatus(LogonUpdateStatus.UpdateStatus.EStatusRejected, "message");
+                Assert.True(Helpers.PumpUntil(() => !label.Visible));
+            }
+        }
+
+        [Fact]
         public void SendWithAnEmptyFieldIsRefused()
         {
             using (var control = new RestLogonControl())
