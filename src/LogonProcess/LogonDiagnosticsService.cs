@@ -1050,7 +1050,7 @@ namespace Troubleshooter.LogonProcess
                 case "Pre-Production":
                     return "https://web.authservice.example/enterprise/webservices9/AuthenticationService";
                 case "Test":
-                    return "http://net.authservice.example/enterprise/webservices9/AuthenticationService";
+                    return "https://net.authservice.example/enterprise/webservices9/AuthenticationService";
                 case "Demo":
                     return "https://demo.authservice.example/enterprise/webservices9/AuthenticationService";
                 default:
