@@ -32,7 +32,7 @@ namespace Troubleshooter
             Request.Proxy = theProxy;
 
             // get the response
-            HttpWebResponse Response = (HttpWebResponse)Request.GetResponse();
+            using HttpWebResponse Response = (HttpWebResponse)Request.GetResponse();
 
             // find out how big it is
             long FileSize = Response.ContentLength;

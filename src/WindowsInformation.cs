@@ -42,8 +42,8 @@ namespace Troubleshooter
         {
             int index = -1;
 
-            ManagementClass mClass = new ManagementClass(WMIClass);
-            ManagementObjectCollection propertyCollection = mClass.GetInstances();
+            using ManagementClass mClass = new ManagementClass(WMIClass);
+            using ManagementObjectCollection propertyCollection = mClass.GetInstances();
 
             // Sized from Count before enumeration, so index starts at -1 and is pre-incremented to
             // fill slots 0 to Count-1.
@@ -63,6 +63,7 @@ namespace Troubleshooter
                     }
 
                     _propertyTables[++index] = properties;
+                    propertyObj.Dispose();
             }
 
             return _propertyTables;

@@ -814,6 +814,7 @@ namespace Troubleshooter.LogonProcess
 
             // The UserManager is created only once sub-accounts are done. Its update callback is
             // what starts the exchange download stage.
+            this._usermanager?.Dispose();
             this._usermanager = new UserManager(this.UmOnUpdateEvent);
         }
 
@@ -979,7 +980,7 @@ namespace Troubleshooter.LogonProcess
                         if (!versionKeyName.StartsWith("v"))
                             continue;
 
-                        var subKey = key.OpenSubKey(versionKeyName);
+                        using var subKey = key.OpenSubKey(versionKeyName);
                         if (subKey == null) continue;
                         string version = subKey.GetValue("Version", string.Empty).ToString();
                         string service = subKey.GetValue("SP", string.Empty).ToString();
@@ -999,7 +1000,7 @@ namespace Troubleshooter.LogonProcess
                         if (!string.Empty.Equals(version)) continue;
                         foreach (string subKeyName in subKey.GetSubKeyNames())
                         {
-                            var tsubKey = subKey.OpenSubKey(subKeyName);
+                            using var tsubKey = subKey.OpenSubKey(subKeyName);
                             if (tsubKey == null) continue;
                             version = tsubKey.GetValue("Version", string.Empty).ToString();
                             

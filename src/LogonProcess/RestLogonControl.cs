@@ -152,7 +152,7 @@ namespace Troubleshooter.LogonProcess
             // Reads from the current user's hive; a missing "IG" subkey leaves the admin options
             // hidden.
             var localMachineRegistryCurrentUser = Registry.CurrentUser;
-            var key = localMachineRegistryCurrentUser.OpenSubKey(@"IG");
+            using var key = localMachineRegistryCurrentUser.OpenSubKey(@"IG");
             if (key == null)
             {
                 AdminPanel.Hide();

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 namespace System.Management
 {
     /// <summary>A WMI class, named by its path, e.g. "Win32_Processor".</summary>
-    public class ManagementClass
+    public class ManagementClass : IDisposable
     {
         /// <summary>The property names of each known class; instances answer exactly these.</summary>
         private static readonly Dictionary<string, string[]> KnownClasses =
@@ -46,6 +46,11 @@ namespace System.Management
                 objects.Add(new ManagementObject(names, row));
             }
             return new ManagementObjectCollection(objects);
+        }
+
+        /// <summary>Holds nothing that needs releasing here.</summary>
+        public void Dispose()
+        {
         }
 
         private string[] GetPropertyNames()

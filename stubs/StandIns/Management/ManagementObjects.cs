@@ -7,7 +7,7 @@ using System.Linq;
 namespace System.Management
 {
     /// <summary>One instance of a WMI class: a fixed set of named values.</summary>
-    public class ManagementObject
+    public class ManagementObject : IDisposable
     {
         private readonly Dictionary<string, object> _values;
 
@@ -31,10 +31,15 @@ namespace System.Management
                 return value;
             }
         }
+
+        /// <summary>Holds nothing that needs releasing here.</summary>
+        public void Dispose()
+        {
+        }
     }
 
     /// <summary>The instances returned by ManagementClass.GetInstances.</summary>
-    public class ManagementObjectCollection : IEnumerable
+    public class ManagementObjectCollection : IEnumerable, IDisposable
     {
         private readonly List<ManagementObject> _objects;
 
@@ -48,6 +53,11 @@ namespace System.Management
 
         /// <summary>Enumerates the instances as ManagementObject items.</summary>
         public IEnumerator GetEnumerator() => _objects.GetEnumerator();
+
+        /// <summary>Holds nothing that needs releasing here.</summary>
+        public void Dispose()
+        {
+        }
     }
 
     /// <summary>One property of a class definition.</summary>
