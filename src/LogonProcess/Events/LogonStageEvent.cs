@@ -9,16 +9,16 @@ namespace Troubleshooter.LogonProcess.Events
     class LogonStageEvent
     {
         readonly EventHandler<LogonStatusEventArgs<LogonStageMsgItem>> _logonEvent;
-        readonly LogonStageMsgItem _messge;
+        readonly LogonStageMsgItem _message;
 
         /// <summary>
         /// The handler is captured at enqueue time, so subscribers added afterwards do not receive
         /// this message.
         /// </summary>
-        internal LogonStageEvent(EventHandler<LogonStatusEventArgs<LogonStageMsgItem>> logonEvent, LogonStageMsgItem messge)
+        internal LogonStageEvent(EventHandler<LogonStatusEventArgs<LogonStageMsgItem>> logonEvent, LogonStageMsgItem message)
         {
             this._logonEvent = logonEvent;
-            this._messge = messge;
+            this._message = message;
         }
 
         internal EventHandler<LogonStatusEventArgs<LogonStageMsgItem>> LogonEvent
@@ -29,11 +29,11 @@ namespace Troubleshooter.LogonProcess.Events
             }
         }
 
-        internal LogonStageMsgItem Messge
+        internal LogonStageMsgItem Message
         {
             get
             {
-                return _messge;
+                return _message;
             }
         }
     }

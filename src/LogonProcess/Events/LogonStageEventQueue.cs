@@ -11,11 +11,9 @@ namespace Troubleshooter.LogonProcess.Events
         {
             if (item != null)
             {
-                var caller = item.LogonEvent;
-
                 // The queue itself is passed as sender instead of the object that raised the
                 // stage.
-                caller?.Invoke(this, new LogonStatusEventArgs<LogonStageMsgItem>(item.Messge));
+                item.LogonEvent?.Invoke(this, new LogonStatusEventArgs<LogonStageMsgItem>(item.Message));
             }
 
             return true;
