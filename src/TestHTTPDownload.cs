@@ -34,9 +34,6 @@ namespace Troubleshooter
             // get the response
             using HttpWebResponse Response = (HttpWebResponse)Request.GetResponse();
 
-            // find out how big it is
-            long FileSize = Response.ContentLength;
-
             // start counting bytes
             long bytesSoFar = 0;
 
@@ -62,10 +59,9 @@ namespace Troubleshooter
             // Bytes per second, turned into kilobytes per second and rounded to one decimal. For
             // 2,097,152 bytes in 4 seconds: 524288 B/s, so "512 K/sec". The value is not finite if
             // no time passed.
-            double Speed = (double)bytesSoFar / ts.TotalSeconds;
+            double Speed = bytesSoFar / ts.TotalSeconds;
             Speed /= 1024.0;
             Speed = Math.Round(Speed, 1);
-            string Info = Convert.ToString(Speed);
 
 			Results = Convert.ToString(Speed) + " K/sec";
 			GlobalMethods.FireEvent(SpeedKnownEvent, Results);
@@ -93,7 +89,7 @@ namespace Troubleshooter
             textWidthOffset = textWidthOffset * 0.5f; 
 
 			// Speed results are always drawn green, whatever the value.
-			Color theFontColour = Color.FromArgb(0, 255, 0);;
+			Color theFontColour = Color.FromArgb(0, 255, 0);
 
             using (Brush outputTextBrush = new SolidBrush(theFontColour))
 			    theGfx.DrawString(Results, theFont, outputTextBrush, textWidthOffset, textHeight);
