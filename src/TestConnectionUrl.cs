@@ -83,15 +83,15 @@ namespace Troubleshooter
 
         /// <summary>
         /// Plain text search, not XML parsing: returns the text between the first opening tag and
-        /// the next closing tag. For "&lt;Port&gt;443&lt;/Port&gt;" with p "Port", the result is
+        /// the next closing tag. For "&lt;Port&gt;443&lt;/Port&gt;" with tagName "Port", the result is
         /// "443". Returns null when either tag is missing, and an empty string for
         /// "&lt;Port&gt;&lt;/Port&gt;".
         /// </summary>
-        private string GetDataForTag(string p, string xmlString)
+        private string GetDataForTag(string tagName, string xmlString)
         {
             string retVal = null;
-            string tag1 = "<" + p + ">";
-            string tag2 = "</" + p + ">";
+            string tag1 = "<" + tagName + ">";
+            string tag2 = "</" + tagName + ">";
 
             if (!string.IsNullOrEmpty(xmlString))
             {
