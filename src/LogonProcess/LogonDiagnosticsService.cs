@@ -70,7 +70,7 @@ namespace Troubleshooter.LogonProcess
         private string _userText;
         private string _hostName;
 
-        private AuthenticatedL2Client _vo;
+        private AuthenticatedL2Client _webServiceClient;
         private const string USER_MANAGER_LOGON_MISSING_DATA = "UserManager login response has incomplete message";
 
         #endregion
@@ -180,7 +180,7 @@ namespace Troubleshooter.LogonProcess
             // Attempt REST login first
             _loginResponse = this.PerformRestLogin(userCredentials.UserName, userCredentials.Password);
 
-            bool isSuccess = false;
+            bool webServiceFailover = false;
             if (_loginResponse == null)
             {
                 this._logonStageEventQueue.Enqueue(new LogonStageEvent(this.RestLoginStatus,
@@ -193,11 +193,11 @@ namespace Troubleshooter.LogonProcess
                 // We failed with 2Fac, so we roll back to the Old Web Service Login
                 //
                 this.PerformWebServiceLogin(userCredentials.UserName.ToUpper(), userCredentials.Password.ToUpper());
-                isSuccess = true;
+                webServiceFailover = true;
 
-                if (_vo != null)
+                if (_webServiceClient != null)
                 {
-                    credentialSource = _vo;
+                    credentialSource = _webServiceClient;
                     loginSucceeded = true;
                 }
 
@@ -268,9 +268,10 @@ namespace Troubleshooter.LogonProcess
                 else
                 {
 
-                    // isSuccess is set only on the web-service path, whatever that login returned.
-                    // Here it picks which stage, REST or web service, is reported as succeeded.
-                    if (!isSuccess)
+                    // webServiceFailover is set on the web-service path, whatever that login
+                    // returned. Here it picks which stage, REST or web service, is reported as
+                    // succeeded.
+                    if (!webServiceFailover)
                     {
                         this._logonStageEventQueue.Enqueue(new LogonStageEvent(this.RestLoginStatus,
                                                                             new LogonStageMsgItem(true)));
@@ -399,11 +400,11 @@ namespace Troubleshooter.LogonProcess
                                                                                          "Performing Failover login with Web authentication service")));
             // A null result leaves _kek and _l2Username unchanged, and the caller then skips the
             // connection.
-            _vo = this.GetWebKey(userName.ToUpper(), password.ToUpper());
-            if (_vo != null)
+            _webServiceClient = this.GetWebKey(userName.ToUpper(), password.ToUpper());
+            if (_webServiceClient != null)
             {
-                _kek = _vo.Kek;
-                _l2Username = _vo.L2UserName;
+                _kek = _webServiceClient.Kek;
+                _l2Username = _webServiceClient.L2UserName;
             }
         }
 
@@ -587,7 +588,7 @@ namespace Troubleshooter.LogonProcess
                 this._logonStageEventQueue.Enqueue(new LogonStageEvent(this.UserManagerLogin,
                     new LogonStageMsgItem(true)));
 
-                SecomConnection.Instance.SendMessage((msgIn).ToString(), InterestGroupName.Management, UserManager.UserManagerServerName);
+                SecomConnection.Instance.SendMessage(msgIn.ToString(), InterestGroupName.Management, UserManager.UserManagerServerName);
             }
             catch (Exception ex)
             {
@@ -698,7 +699,7 @@ namespace Troubleshooter.LogonProcess
             FixEntry loginId = null;
             // SubscriberDestination is optional and is not folded into success. Its presence later
             // decides whether sub-accounts are requested or skipped.
-            bool good = message.TryGet(FixTag.SubscriberDestination, ref loginId);
+            bool hasSubscriberDestination = message.TryGet(FixTag.SubscriberDestination, ref loginId);
 
             FixEntry ruleEntry = null;
             // The rule (Tag10512) and Text entries are required. If either is missing the logon
@@ -749,7 +750,7 @@ namespace Troubleshooter.LogonProcess
             string usercol = string.Format("{0},{1},{2},{3},{4}", appName, _l2Username, exchangeUserDetails.Value.Contains("<Feature>CNX_Dated_Flag</Feature>") ? "Y" : "N",
                 ruleEntry.Value, env);
 
-            if (good && loginId != null)
+            if (hasSubscriberDestination && loginId != null)
             {
                 var oldText = loginId.Value;
                 // Appends with a "*" separator only when the entry already has text: "X" becomes
@@ -781,7 +782,7 @@ namespace Troubleshooter.LogonProcess
                 // Sub-accounts are requested only when the reply had no SubscriberDestination.
                 // When it had one, the completion handler runs straight away, so the UserManager
                 // stage still follows.
-                if (!good)
+                if (!hasSubscriberDestination)
                 {
                     if (this._subAccountRequestHandler != null)
                     {
@@ -877,11 +878,11 @@ namespace Troubleshooter.LogonProcess
         }
         #endregion
 
-        private Environment GetEnvironment(string userName, RestAPI restApi, string userEnvironment)
+        private Environment GetEnvironment(string userName, RestAPI restApi, string authentication)
         {
             // Any user name containing "DEMO-", in any case, always uses the Demo environment,
             // whatever environment was chosen.
-            return userName.ToUpper().Contains("DEMO-") ? restApi.Environments["Demo"] : restApi.Environments[userEnvironment];
+            return userName.ToUpper().Contains("DEMO-") ? restApi.Environments["Demo"] : restApi.Environments[authentication];
         }
         #endregion
 
