@@ -14,7 +14,7 @@ namespace Troubleshooter.LogonProcess
     /// Send's arguments arrive in this order: user name, password, connection value for the chosen
     /// instance, authentication target name.
     /// </summary>
-    public delegate void RestLogonSendDlg(string username, string password, string l2System, string url);
+    public delegate void RestLogonSendDlg(string username, string password, string l2System, string authentication);
     public delegate void RestLogonResetDlg();
 
     /// <summary>
@@ -32,7 +32,7 @@ namespace Troubleshooter.LogonProcess
         public event RestLogonSendDlg Send;
         public event RestLogonResetDlg Reset;
 
-        private List<string> _mDicAuthentication;
+        private List<string> _mListAuthentication;
         private Dictionary<string, string> _mDicL2System;
 
         private IContainer components = null;
@@ -89,11 +89,11 @@ namespace Troubleshooter.LogonProcess
                 string l2System = L2InstanceSelection.SelectedValue != null ? L2InstanceSelection.SelectedValue.ToString() : Settings.Default.ConnectionProd;
                 // An unbound combo has empty Text, so non-administrators always send "Production"
                 // as the target.
-                string url = !string.IsNullOrEmpty(URLSelection.Text) ? URLSelection.Text : "Production";
+                string authentication = !string.IsNullOrEmpty(URLSelection.Text) ? URLSelection.Text : "Production";
                                 
                 if (Send != null)
                 {
-                    Send(txtUsername.Text, txtPassword.Text, l2System, url);
+                    Send(txtUsername.Text, txtPassword.Text, l2System, authentication);
                 }
 
                 // Only Reset re-enables Send; Cancel leaves it disabled, so repeated clicks cannot
@@ -134,11 +134,11 @@ namespace Troubleshooter.LogonProcess
 
         private void LoadRegistrySettings()
         {
-            _mDicAuthentication = new List<string>(4);
-            _mDicAuthentication.Add("Production");
-            _mDicAuthentication.Add("Pre-Production");
-            _mDicAuthentication.Add("Test");
-            _mDicAuthentication.Add("Demo");
+            _mListAuthentication = new List<string>(4);
+            _mListAuthentication.Add("Production");
+            _mListAuthentication.Add("Pre-Production");
+            _mListAuthentication.Add("Test");
+            _mListAuthentication.Add("Demo");
 
             // Dictionary.Add throws on a duplicate key, so every key here must stay distinct.
             // "Default" and "Production" both map to the production connection.
@@ -151,8 +151,7 @@ namespace Troubleshooter.LogonProcess
 
             // Reads from the current user's hive; a missing "IG" subkey leaves the admin options
             // hidden.
-            var localMachineRegistryCurrentUser = Registry.CurrentUser;
-            using var key = localMachineRegistryCurrentUser.OpenSubKey(@"IG");
+            using var key = Registry.CurrentUser.OpenSubKey(@"IG");
             if (key == null)
             {
                 AdminPanel.Hide();
@@ -176,7 +175,7 @@ namespace Troubleshooter.LogonProcess
                 // Each combo gets its own BindingSource so that selecting in one does not move the
                 // position of the other.
                 BindingSource bsHost = new BindingSource();
-                bsHost.DataSource = _mDicAuthentication;
+                bsHost.DataSource = _mListAuthentication;
                 URLSelection.DataSource = bsHost;
                 URLSelection.DisplayMember = "Key";
 
