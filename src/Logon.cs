@@ -29,8 +29,8 @@ namespace Troubleshooter
 
         private delegate void SetTimerDel();
 
-        private System.Windows.Forms.Timer timer1;
-        private System.Windows.Forms.Timer timer2;
+        private System.Windows.Forms.Timer fadeInTimer;
+        private System.Windows.Forms.Timer fadeOutTimer;
         private LogonControl logonControl1 = null;
         private System.ComponentModel.IContainer components = null;
 
@@ -79,34 +79,34 @@ namespace Troubleshooter
             }
             else
             {
-                timer2.Enabled = true;
-                timer2.Start();
+                fadeOutTimer.Enabled = true;
+                fadeOutTimer.Start();
             }
         }
 
-        private void timer1_Tick(object sender, EventArgs e)
+        private void fadeInTimer_Tick(object sender, EventArgs e)
         {
             if (InvokeRequired)
             {
-                EventHandler d = new EventHandler(timer1_Tick);
+                EventHandler d = new EventHandler(fadeInTimer_Tick);
                 BeginInvoke(d, new object[] { sender, e });
             }
             else
             {
-                // Opacity starts at 0 and timer1 is enabled at creation, so five 0.2 steps at 25
-                // ms give a fade-in of about 125 ms.
+                // Opacity starts at 0 and fadeInTimer is enabled at creation, so five 0.2 steps
+                // at 25 ms give a fade-in of about 125 ms.
                 Opacity += .2;
                 this.Refresh();
                 if (Opacity == 1)
-                    timer1.Stop();
+                    fadeInTimer.Stop();
             }
         }
 
-        private void timer2_Tick(object sender, EventArgs e)
+        private void fadeOutTimer_Tick(object sender, EventArgs e)
         {
             if (InvokeRequired)
             {
-                EventHandler d = new EventHandler(timer2_Tick);
+                EventHandler d = new EventHandler(fadeOutTimer_Tick);
                 BeginInvoke(d, new object[] { sender, e });
             }
             else
@@ -116,7 +116,7 @@ namespace Troubleshooter
                 this.Refresh();
                 if (Opacity == 0)
                 {
-                    timer2.Stop();
+                    fadeOutTimer.Stop();
                     // DialogResult is assigned only once the form is fully transparent, so the
                     // caller gets the result after the fade completes.
                     DialogResult = m_theResult;
@@ -146,21 +146,21 @@ namespace Troubleshooter
         private void InitializeComponent()
         {
             this.components = new System.ComponentModel.Container();
-            this.timer1 = new System.Windows.Forms.Timer(this.components);
-            this.timer2 = new System.Windows.Forms.Timer(this.components);
+            this.fadeInTimer = new System.Windows.Forms.Timer(this.components);
+            this.fadeOutTimer = new System.Windows.Forms.Timer(this.components);
             this.logonControl1 = new Troubleshooter.LogonControl();
             this.SuspendLayout();
             // 
-            // timer1
+            // fadeInTimer
             // 
-            this.timer1.Enabled = true;
-            this.timer1.Interval = 25;
-            this.timer1.Tick += new System.EventHandler(this.timer1_Tick);
+            this.fadeInTimer.Enabled = true;
+            this.fadeInTimer.Interval = 25;
+            this.fadeInTimer.Tick += new System.EventHandler(this.fadeInTimer_Tick);
             // 
-            // timer2
+            // fadeOutTimer
             // 
-            this.timer2.Interval = 25;
-            this.timer2.Tick += new System.EventHandler(this.timer2_Tick);
+            this.fadeOutTimer.Interval = 25;
+            this.fadeOutTimer.Tick += new System.EventHandler(this.fadeOutTimer_Tick);
             // 
             // logonControl1
             // 
