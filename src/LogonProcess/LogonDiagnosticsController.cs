@@ -123,7 +123,7 @@ namespace Troubleshooter.LogonProcess
 		/// The caller.
 		/// </param>
 		/// <param name="e">
-		/// The evevnt args.
+		/// The event args.
 		/// </param>
 		public void AuthenticationServiceInstrumentsDownloadStatus(
 			object caller, LogonStatusEventArgs<LogonStageMsgItem> e)
@@ -140,7 +140,7 @@ namespace Troubleshooter.LogonProcess
 		/// The caller.
 		/// </param>
 		/// <param name="e">
-		/// The evevnt args.
+		/// The event args.
 		/// </param>
 		public void AuthenticationServiceExchangesDownloadStatus(
 			object caller, LogonStatusEventArgs<LogonStageMsgItem> e)
@@ -155,7 +155,7 @@ namespace Troubleshooter.LogonProcess
 		/// The caller.
 		/// </param>
 		/// <param name="e">
-		/// The evevnt args.
+		/// The event args.
 		/// </param>
 		public void AuthenticationServiceSubAccountsRequestedStatus(
 			object caller, LogonStatusEventArgs<LogonStageMsgItem> e)
@@ -170,7 +170,7 @@ namespace Troubleshooter.LogonProcess
 		/// The caller.
 		/// </param>
 		/// <param name="e">
-		/// The evevnt args.
+		/// The event args.
 		/// </param>
 		public void AuthenticationServiceUserManagerLoginStatus(
 			object caller, LogonStatusEventArgs<LogonStageMsgItem> e)
@@ -185,7 +185,7 @@ namespace Troubleshooter.LogonProcess
 		/// The caller.
 		/// </param>
 		/// <param name="e">
-		/// The evevnt args.
+		/// The event args.
 		/// </param>
 		public void AuthenticationServiceSecomConnectStatus(
 			object caller, LogonStatusEventArgs<LogonStageMsgItem> e)
@@ -200,7 +200,7 @@ namespace Troubleshooter.LogonProcess
 		/// The caller.
 		/// </param>
 		/// <param name="e">
-		/// The evevnt args.
+		/// The event args.
 		/// </param>
 		public void AuthenticationServiceRestLoginStatus(
 			object caller, LogonStatusEventArgs<LogonStageMsgItem> e)
@@ -215,7 +215,7 @@ namespace Troubleshooter.LogonProcess
 		/// The caller.
 		/// </param>
 		/// <param name="e">
-		/// The evevnt args.
+		/// The event args.
 		/// </param>
 		public void AuthenticationServiceInstrumentsDownload(
 			object caller, LogonStatusEventArgs<LogonStageMsgItem> e)
@@ -230,7 +230,7 @@ namespace Troubleshooter.LogonProcess
 		/// The caller.
 		/// </param>
 		/// <param name="e">
-		/// The evevnt args.
+		/// The event args.
 		/// </param>
 		public void AuthenticationServiceExchangesDownload(
 			object caller, LogonStatusEventArgs<LogonStageMsgItem> e)
@@ -245,7 +245,7 @@ namespace Troubleshooter.LogonProcess
 		/// The caller.
 		/// </param>
 		/// <param name="e">
-		/// The evevnt args.
+		/// The event args.
 		/// </param>
 		public void AuthenticationServiceSubAccountsRequested(
 			object caller, LogonStatusEventArgs<LogonStageMsgItem> e)
@@ -260,7 +260,7 @@ namespace Troubleshooter.LogonProcess
 		/// The caller.
 		/// </param>
 		/// <param name="e">
-		/// The evevnt args.
+		/// The event args.
 		/// </param>
 		public void AuthenticationServiceUserManagerLogin(
 			object caller, LogonStatusEventArgs<LogonStageMsgItem> e)
@@ -275,7 +275,7 @@ namespace Troubleshooter.LogonProcess
 		/// The caller.
 		/// </param>
 		/// <param name="e">
-		/// The evevnt args.
+		/// The event args.
 		/// </param>
 		public void AuthenticationServiceSecomConnect(
 			object caller, LogonStatusEventArgs<LogonStageMsgItem> e)
@@ -306,7 +306,7 @@ namespace Troubleshooter.LogonProcess
 		/// The caller.
 		/// </param>
 		/// <param name="e">
-		/// The evevnt args.
+		/// The event args.
 		/// </param>
 		public void AuthenticationServiceRestLogin(
 			object caller, LogonStatusEventArgs<LogonStageMsgItem> e)
