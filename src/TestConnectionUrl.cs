@@ -83,8 +83,8 @@ namespace Troubleshooter
 
         /// <summary>
         /// Plain text search, not XML parsing: returns the text between the first opening tag and
-        /// the next closing tag. For "&lt;Port&gt;443&lt;/Port&gt;" with tagName "Port", the result is
-        /// "443". Returns null when either tag is missing, and an empty string for
+        /// the next closing tag. For "&lt;Port&gt;443&lt;/Port&gt;" with tagName "Port", the result
+        /// is "443". Returns null when either tag is missing, and an empty string for
         /// "&lt;Port&gt;&lt;/Port&gt;".
         /// </summary>
         private string GetDataForTag(string tagName, string xmlString)

@@ -84,8 +84,8 @@ namespace Troubleshooter.LogonProcess
                 // TimeoutPeriod milliseconds.
                 _toolTipMessage.Show(_message, _lblTradeState, _timeoutPeriod);
             }
-            // Only final outcomes clear themselves, each after a full period; Processing stays until
-            // replaced or cleared.
+            // Only final outcomes clear themselves, each after a full period; Processing stays
+            // until replaced or cleared.
             _timerDisplayPeriod.Stop();
             if (_timerEnabled && (_currentStatus == UpdateStatus.EStatusAccepted || 
                                 _currentStatus == UpdateStatus.EStatusRejected))
